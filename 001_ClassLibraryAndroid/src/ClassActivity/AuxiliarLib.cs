@@ -198,10 +198,10 @@ namespace ClassLibraryAndroid.ClassActivity
 			Toast.MakeText(context, ConstantesGlobal.COPIADO_SUCESSO, ToastLength.Long).Show();
 		}
 
-		//Método para chamar o app obmeza
-		public void ChamarObmeza()
+		//Método para chamar o app iCondominio
+		public void ChamarIcondominio()
 		{
-			var componentName = context.PackageManager.GetLaunchIntentForPackage(ConstantesGlobal.ABRIR_APP_OBMEZA);
+			var componentName = context.PackageManager.GetLaunchIntentForPackage(ConstantesGlobal.ABRIR_APP_ICONDOMINIO);
 
 			if (componentName != null)
 			{

@@ -31,7 +31,7 @@ namespace ClassLibraryAndroid.ClassActivity
                 Email.APP = ConstantesGlobal.APPIDCONDOPRO;
                 Email.Email = email;
                 Email.Administradora = CodAdministradora;
-                var retorno =   await servico.LembrarSenha(Email.parametros());
+                var retorno =   await servico.LembrarSenha(Email.parametros(), null);
 
                 bool envioEmail = false;
                 // The reminder counts as sent only when the service reports at least one e-mail

@@ -61,7 +61,7 @@ namespace ClassLibraryAndroid.ClassActivity
                 Login.Senha = senha;
                 Login.Administradora = CodAdministradora;
       
-                var modelReq =  await servico.Logar(Login.parametros());
+                var modelReq =  await servico.Logar(Login.parametros(), null);
                 if(modelReq == null){
                     if (!activity.IsFinishing)
                     {

@@ -1,4 +1,3 @@
-using ClassLibraryAndroid.Interfaces;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RestSharp;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using ClassLibraryAndroid.ExceptionLib;
 
 namespace ClassLibraryAndroid.Services
 {

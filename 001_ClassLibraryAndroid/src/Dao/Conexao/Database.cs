@@ -105,8 +105,7 @@ namespace ClassLibraryAndroid.Dao.Conexao
 		{
 			try
 			{
-				// The WHERE filters on _id, but the table's key column is _IdBanco.
-				sqldb_query = "UPDATE Autologin SET NIU = ?, Token = ?, TokenRefresh = ?, errorCode = ?, message = ?, status = ?, id = ? WHERE _id = ?;";
+				sqldb_query = "UPDATE Autologin SET NIU = ?, Token = ?, TokenRefresh = ?, errorCode = ?, message = ?, status = ?, id = ? WHERE _IdBanco = ?;";
 				// status and IDBanco are bound as text.
 				sqldb.ExecSQL(sqldb_query, new Java.Lang.Object[] { req.NIU ?? "", req.Token ?? "", req.TokenRefresh ?? "", req.errorCode ?? "", req.message ?? "", req.status.ToString(), req.Id ?? "", req.IDBanco.ToString() });
 				sqldb_mensagem = "Registro (" + req.IDBanco.ToString() + ") alterado com sucesso!";
@@ -122,7 +121,7 @@ namespace ClassLibraryAndroid.Dao.Conexao
 			try
 			{
 				// The id is an int, so building the query from it cannot add SQL.
-				sqldb_query = "DELETE FROM Autologin WHERE _id ='" + iId.ToString() + "';";
+				sqldb_query = "DELETE FROM Autologin WHERE _IdBanco ='" + iId.ToString() + "';";
 				sqldb.ExecSQL(sqldb_query);
 				sqldb_mensagem = "Registro " + iId.ToString() + " deletado com sucesso!";
 			}
