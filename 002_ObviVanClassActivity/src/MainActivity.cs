@@ -4,7 +4,6 @@ using Android.Widget;
 using Android.OS;
 using System;
 using ClassLibraryAndroid;
-using ClassLibraryAndroid.Databases;
 using ClassLibraryAndroid.Dao.Conexao;
 using System.Collections.Generic;
 using ClassLibraryAndroid.ClassActivity;
@@ -20,7 +19,6 @@ using Firebase;
 using Android.Views.InputMethods;
 using System.Linq;
 using Android.Views;
-using static Android.Provider.MediaStore;
 using static ClassLibraryAndroid.ClassActivity.MainLib;
 
 namespace ObviVan.ClassActivity
@@ -80,6 +78,7 @@ namespace ObviVan.ClassActivity
             btnEsqueci = FindViewById<Button>(Resource.Id.btnEsqueci);
             btnSobre = FindViewById<Button>(Resource.Id.btnSobre);
             btnEntra = FindViewById<Button>(Resource.Id.btnEntra);
+            btnCadastrar = FindViewById<Button>(Resource.Id.btnCadastrar);
             isDesenv = FindViewById<Button>(Resource.Id.isProducao);
 
             apphost = ConstantesGlobal.URL_APP_HOST;
@@ -110,6 +109,10 @@ namespace ObviVan.ClassActivity
             btnSobre.Click += (e, t) =>
             {
                 Sobre();
+            };
+            btnCadastrar.Click += (e, t) =>
+            {
+                Cadastrar();
             };
             isDesenv.Click += (e, t) =>
             {

@@ -31,7 +31,7 @@ namespace ObviVan.ClassActivity
 
             startupWork.ContinueWith(t =>
             {
-                StartActivity(new Intent(Application.Context, typeof(MainActivity)));
+                StartActivity(new Intent(Application.Context, typeof(MainActivity)).PutExtra("pushData", Intent.Extras));
             }, TaskScheduler.FromCurrentSynchronizationContext());
             startupWork.Start();
         }

@@ -1,14 +1,103 @@
 // Stand-in for the Android host: Android.App. Dialogs, toasts and download requests are recorded in Aparelho.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
 
 namespace Android.App
 {
 	public class Activity : Context
 	{
+		readonly List<View> vistas = new List<View>();
+
+		public Intent Intent { get; internal set; }
+		public Window Window { get; } = new Window();
 		public bool IsFinishing { get; private set; }
 
-		public void Finish() => IsFinishing = true;
+		/// <summary>The views of its layout, for the host.</summary>
+		public IReadOnlyList<View> Vistas => vistas;
+
+		protected virtual void OnCreate(Bundle savedInstanceState)
+		{
+		}
+
+		protected virtual void OnResume()
+		{
+		}
+
+		internal void Criar()
+		{
+			OnCreate(null);
+			OnResume();
+		}
+
+		/// <summary>Makes a view, of the class that the element names, for each element of the layout that has an id.</summary>
+		public void SetContentView(int layoutResID)
+		{
+			XNamespace android = "http://schemas.android.com/apk/res/android";
+			string arquivo = Path.Combine(Recurso.Pasta("layout"), Recurso.Nome(this, "Layout", layoutResID) + ".xml");
+			foreach (XElement elemento in XDocument.Load(arquivo).Descendants().Where(e => e.Attribute(android + "id") != null))
+			{
+				Type classe = typeof(View).Assembly.GetTypes().FirstOrDefault(t => t.Name == elemento.Name.LocalName && typeof(View).IsAssignableFrom(t));
+				var vista = (View)Activator.CreateInstance(classe ?? typeof(View), this);
+				string id = (string)elemento.Attribute(android + "id");
+				vista.Nome = id.Substring(id.IndexOf('/') + 1);
+				vista.Id = Recurso.Id(this, "Id", vista.Nome);
+				if (vista is TextView texto)
+				{
+					texto.Text = (string)elemento.Attribute(android + "text") ?? "";
+				}
+				vistas.Add(vista);
+			}
+		}
+
+		public T FindViewById<T>(int id) where T : View => vistas.OfType<T>().FirstOrDefault(v => v.Id == id);
+
+		public void RunOnUiThread(Action acao) => Aparelho.NaInterface(acao);
+
+		public void Finish()
+		{
+			IsFinishing = true;
+			Aparelho.Pilha.Remove(this);
+			Aparelho.Dialogos.RemoveAll(d => d.Contexto == this);
+		}
+
+		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+		{
+		}
+
+		/// <summary>The back key finishes the activity.</summary>
+		public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e)
+		{
+			if (keyCode == Keycode.Back)
+			{
+				Finish();
+				return true;
+			}
+			return false;
+		}
+	}
+
+	public class Application
+	{
+		public static Context Context { get; } = new Context();
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class ActivityAttribute : Attribute
+	{
+		public string Icon { get; set; }
+		public string Theme { get; set; }
+		public bool MainLauncher { get; set; }
+		public bool NoHistory { get; set; }
+		public ScreenOrientation ScreenOrientation { get; set; }
 	}
 
 	public class Dialog : Java.Lang.Object
@@ -20,7 +109,17 @@ namespace Android.App
 
 		public Context Contexto { get; }
 
-		public void Show() => Aparelho.Dialogos.Add(this);
+		public View Conteudo { get; private set; }
+
+		public void SetContentView(View vista) => Conteudo = vista;
+
+		public void Show()
+		{
+			if (!Aparelho.Dialogos.Contains(this))
+			{
+				Aparelho.Dialogos.Add(this);
+			}
+		}
 
 		public void Dismiss() => Aparelho.Dialogos.Remove(this);
 	}

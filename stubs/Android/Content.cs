@@ -1,7 +1,13 @@
 // Stand-in for the Android host: Android.Content, its preferences and package manager.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content.PM;
+using Android.Content.Res;
+using Android.Graphics.Drawables;
 using Android.Net;
 using Android.OS;
 
@@ -26,7 +32,32 @@ namespace Android.Content
 			}
 		}
 
-		public void StartActivity(Intent intent) => Aparelho.Entregues.Add(intent);
+		public void StartActivity(Intent intent) => Aparelho.Abrir(intent);
+
+		public string GetString(int resId) =>
+			XDocument.Load(Path.Combine(Recurso.Pasta("values"), "strings.xml")).Root.Elements("string").First(e => (string)e.Attribute("name") == Recurso.Nome(this, "String", resId)).Value;
+
+		public Drawable GetDrawable(int resId)
+		{
+			string nome = Recurso.Nome(this, "Drawable", resId);
+			if (nome == null || Directory.GetFiles(Recurso.Pasta("drawable"), nome + ".*").Length == 0)
+			{
+				throw new Resources.NotFoundException("Drawable " + resId);
+			}
+			return new Drawable();
+		}
+	}
+
+	/// <summary>The app's resources: their names in its Resource class, their files in the Resources folder beside it.</summary>
+	static class Recurso
+	{
+		static Type Grupo(object dono, string grupo) => dono.GetType().Assembly.GetTypes().First(t => t.Name == "Resource" && !t.IsNested).GetNestedType(grupo);
+
+		internal static string Nome(object dono, string grupo, int id) => Grupo(dono, grupo).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == id)?.Name;
+
+		internal static int Id(object dono, string grupo, string nome) => (int)Grupo(dono, grupo).GetField(nome).GetValue(null);
+
+		internal static string Pasta(string pasta) => Path.Combine(AppContext.BaseDirectory, "Resources", pasta);
 	}
 
 	[Flags]
@@ -49,6 +80,30 @@ namespace Android.Content
 			Action = action;
 			Data = uri;
 		}
+
+		public Intent(Context context, System.Type classe)
+		{
+			Classe = classe;
+		}
+
+		/// <summary>The app's activity that the intent names.</summary>
+		public System.Type Classe { get; }
+		public Bundle Extras { get; internal set; }
+
+		public Intent PutExtra(string chave, string valor) => Extra(chave, valor);
+
+		public Intent PutExtra(string chave, Bundle valor) => Extra(chave, valor);
+
+		Intent Extra(string chave, object valor)
+		{
+			Extras = Extras ?? new Bundle();
+			Extras.valores[chave] = valor;
+			return this;
+		}
+
+		public string GetStringExtra(string chave) => Extras?.GetString(chave);
+
+		public Bundle GetBundleExtra(string chave) => Extras?.valores.GetValueOrDefault(chave) as Bundle;
 
 		public string Action { get; }
 		public Android.Net.Uri Data { get; private set; }
@@ -117,10 +172,33 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
+	public enum Permission
+	{
+		Denied = -1, Granted = 0
+	}
+
+	public enum ScreenOrientation
+	{
+		Portrait = 1
+	}
+
 	public class PackageManager : Java.Lang.Object
 	{
 		public Intent GetLaunchIntentForPackage(string pacote) =>
 			Aparelho.Pacotes.Contains(pacote) ? new Intent("android.intent.action.MAIN") { Package = pacote } : null;
+	}
+}
+
+namespace Android.Content.Res
+{
+	public class Resources
+	{
+		public class NotFoundException : Exception
+		{
+			public NotFoundException(string mensagem) : base(mensagem)
+			{
+			}
+		}
 	}
 }
 

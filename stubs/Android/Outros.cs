@@ -1,4 +1,5 @@
-// Stand-in for the Android host: the log, the SQLite store and Firebase, as far as the app calls them.
+// Stand-in for the Android host: the log, the SQLite store, permissions, Firebase and Play Services, as far as the
+// app calls them.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
@@ -145,5 +146,72 @@ namespace Firebase.Iid
 		public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
 		public string Token { get; } = System.Guid.NewGuid().ToString("N");
+	}
+}
+
+namespace Firebase
+{
+	public class FirebaseApp : Java.Lang.Object
+	{
+		public static FirebaseApp InitializeApp(Android.Content.Context context) => new FirebaseApp();
+	}
+}
+
+namespace Android.Gms.Common
+{
+	public static class ConnectionResult
+	{
+		public const int Success = 0;
+	}
+
+	/// <summary>Play Services are present.</summary>
+	public class GoogleApiAvailability
+	{
+		public static GoogleApiAvailability Instance { get; } = new GoogleApiAvailability();
+
+		public int IsGooglePlayServicesAvailable(Android.Content.Context context) => ConnectionResult.Success;
+
+		public bool IsUserResolvableError(int codigo) => false;
+
+		public string GetErrorString(int codigo) => "SUCCESS";
+	}
+}
+
+namespace Android
+{
+	public static class Manifest
+	{
+		public static class Permission
+		{
+			public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
+			public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+			public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+			public const string ReadMediaImages = "android.permission.READ_MEDIA_IMAGES";
+			public const string ReadMediaVideo = "android.permission.READ_MEDIA_VIDEO";
+			public const string ReadMediaAudio = "android.permission.READ_MEDIA_AUDIO";
+			public const string Camera = "android.permission.CAMERA";
+		}
+	}
+}
+
+namespace Android.Support.V4.Content
+{
+	using Android.Content;
+	using Android.Content.PM;
+
+	public static class ContextCompat
+	{
+		public static Permission CheckSelfPermission(Context context, string permissao) =>
+			Aparelho.Concedidas.Contains(permissao) ? Permission.Granted : Permission.Denied;
+
+		public static Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.GetDrawable(id);
+	}
+}
+
+namespace Android.Support.V4.App
+{
+	public static class ActivityCompat
+	{
+		public static void RequestPermissions(Android.App.Activity activity, string[] permissoes, int codigo) => Aparelho.Pedir(activity, permissoes, codigo);
 	}
 }

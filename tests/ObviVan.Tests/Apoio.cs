@@ -9,7 +9,7 @@ using Xunit;
 namespace ObviVan.Tests
 {
 	/// <summary>Each test starts on a device of its own: a new HOME holding the Personal folder, and a clean state.</summary>
-	public abstract class Teste
+	public abstract class Teste : IDisposable
 	{
 		[ModuleInitializer]
 		internal static void NovaCasa()
@@ -34,6 +34,22 @@ namespace ObviVan.Tests
 			Aparelho.Logcat.Clear();
 			Aparelho.Preferencias.Clear();
 			Aparelho.Clipe = null;
+			Aparelho.Negadas.Clear();
+			Aparelho.Concedidas.Clear();
+			Aparelho.Erros.Clear();
 		}
+
+		/// <summary>The data of a tapped notification.</summary>
+		protected static Android.OS.Bundle Notificacao()
+		{
+			var dados = new Android.OS.Bundle();
+			dados.PutString("Cond", "10");
+			dados.PutString("Tip", "2");
+			dados.PutString("Cont", "7");
+			return dados;
+		}
+
+		/// <summary>No test may make the app stop.</summary>
+		public void Dispose() => Assert.Empty(Aparelho.Erros);
 	}
 }

@@ -75,11 +75,7 @@ namespace ObviVan.Tests
 			Assert.Matches(Autentica, nova);
 			Assert.NotEqual(url, nova);
 
-			var push = new Bundle();
-			push.PutString("Cond", "10");
-			push.PutString("Tip", "2");
-			push.PutString("Cont", "7");
-			Assert.Matches("^" + Regex.Escape(ConstantesGlobal.URL_PUSH_CONDOPRO) + "[0-9a-f]{32}&recurso=2&controle=7$", await AutoLogin(push));
+			Assert.Matches("^" + Regex.Escape(ConstantesGlobal.URL_PUSH_CONDOPRO) + "[0-9a-f]{32}&recurso=2&controle=7$", await AutoLogin(Notificacao()));
 		}
 
 		[Fact]
