@@ -8,7 +8,7 @@ dotnet build ObviVan.sln -nologo -v q
 porta=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
 export SSL_CERT_FILE=$(mktemp)
 log=${TMPDIR:-/tmp}/obvivan-servidor.log
-dotnet stubs/Servidor/bin/Debug/net10.0/Servidor.dll "$porta" > "$log" 2>&1 &
+dotnet stubs/Servidor/bin/Debug/net10.0/Servidor.dll "$porta" stubs/Servidor/bin/estado.json > "$log" 2>&1 &
 servidor=$!
 trap 'kill $servidor 2>/dev/null; rm -f "$SSL_CERT_FILE"' EXIT
 until [ -s "$SSL_CERT_FILE" ] && (exec 3<>"/dev/tcp/127.0.0.1/$porta") 2>/dev/null; do

@@ -1,7 +1,8 @@
 // Replacement for the administrator's web services, which can't be had here. An HTTP proxy on 127.0.0.1 (the port
 // by argument): plain requests for http:// URLs and CONNECT tunnels for https:// ones, with TLS under a self-signed
 // certificate for the hosts below, made at start and written as PEM to the file that SSL_CERT_FILE names. The state
-// lives in memory, seeded from dados.json; every answer is computed from the request and that state.
+// lives in memory, seeded from dados.json; every answer is computed from the request and that state. Given a second
+// argument, the state (NIUs, tokens, active flags, ratings) is kept in that file too, so that a login outlives a restart.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +34,7 @@ namespace Servidor
 		static List<Usuario> usuarios;
 		static List<string> dominios;
 		static X509Certificate2 certificado;
+		static string arquivoEstado;
 
 		static void Main(string[] args)
 		{
@@ -42,6 +44,20 @@ namespace Servidor
 				Login = (string)u["login"], Senha = (string)u["senha"], Email = (string)u["email"], Administradora = (string)u["administradora"]
 			}).ToList();
 			dominios = dados["dominios"].AsArray().Select(d => ((string)d).ToUpper()).ToList();
+			arquivoEstado = args.Length > 1 ? args[1] : null;
+			if (File.Exists(arquivoEstado))
+			{
+				var estado = JsonNode.Parse(File.ReadAllText(arquivoEstado));
+				foreach (Usuario usuario in usuarios.Where(u => estado["usuarios"][u.Login] != null))
+				{
+					var sessao = estado["usuarios"][usuario.Login];
+					(usuario.NIU, usuario.Token, usuario.Ativo) = ((string)sessao["NIU"], (string)sessao["Token"], (bool)sessao["Ativo"]);
+				}
+				foreach (var avaliacao in estado["avaliacoes"].AsObject())
+				{
+					avaliacoes[avaliacao.Key] = avaliacao.Value.DeepClone().AsObject();
+				}
+			}
 			certificado = CriarCertificado();
 			var ouvinte = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
 			ouvinte.Start();
@@ -95,6 +111,10 @@ namespace Servidor
 					lock (usuarios)
 					{
 						(codigo, resposta) = Responder(metodo, new Uri(alvo), cabecalhos, corpo);
+						if (arquivoEstado != null)
+						{
+							File.WriteAllText(arquivoEstado, Json(new { usuarios = usuarios.ToDictionary(u => u.Login, u => new { u.NIU, u.Token, u.Ativo }), avaliacoes }));
+						}
 					}
 					Console.WriteLine($"{metodo} {alvo} -> {codigo} {resposta}");
 					byte[] bytes = Encoding.UTF8.GetBytes(resposta ?? "");
