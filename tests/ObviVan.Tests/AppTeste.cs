@@ -8,6 +8,7 @@ using Android.Widget;
 using ClassLibraryAndroid;
 using ClassLibraryAndroid.ClassActivity;
 using ClassLibraryAndroid.Dao.Conexao;
+using Firebase.Iid;
 using ObviVan.ClassActivity;
 using Xunit;
 
@@ -52,6 +53,7 @@ namespace ObviVan.Tests
 			Assert.Equal("MainActivity", Aparelho.Pilha.Single().GetType().Name);
 			Assert.Equal("producao", ((Button)Aparelho.Vista("isProducao")).Text);
 			Assert.False(Carregando);
+			Assert.Contains("Debug MyFirebaseIDService: Refreshed token: " + FirebaseInstanceId.Instance.Token, Aparelho.Logcat);
 		}
 
 		[Fact]
