@@ -109,9 +109,9 @@ namespace Android.App
 
 		public Context Contexto { get; }
 
-		public View Conteudo { get; private set; }
-
-		public void SetContentView(View vista) => Conteudo = vista;
+		public void SetContentView(View vista)
+		{
+		}
 
 		public void Show()
 		{
