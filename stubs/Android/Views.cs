@@ -154,7 +154,7 @@ namespace Android.Webkit
 
 		public void SetWebViewClient(WebViewClient cliente) => this.cliente = cliente;
 
-		/// <summary>A load that the client stops, or that a newer load replaces, does not finish.</summary>
+		/// <summary>A load that the client stops, or that a newer load replaces, stays out of the history and finishes after the current callback.</summary>
 		public void LoadUrl(string url)
 		{
 			int carga = ++cargas;
@@ -162,6 +162,7 @@ namespace Android.Webkit
 			cliente.OnPageStarted(this, url, null);
 			if (parada || carga != cargas)
 			{
+				Aparelho.Postar(() => cliente.OnPageFinished(this, url));
 				return;
 			}
 			historico.Add(url);

@@ -25,7 +25,7 @@ namespace Dispositivo
   fail                   the web page fails to load
   network on|off         turn the network on or off
   install PACKAGE        install another app (com.google.android.apps.docs, com.Elberio.iCondominio)
-  deny PERMISSION        deny a permission when the app next asks (e.g. WRITE_EXTERNAL_STORAGE)
+  deny PERMISSION        revoke a permission and deny it when the app next asks (e.g. WRITE_EXTERNAL_STORAGE)
   launch [COND TIP CONT] launch the app again, with data as from a tapped notification
   screen                 print the screen again
   help                   this list
@@ -117,7 +117,9 @@ namespace Dispositivo
 					Aparelho.Pacotes.Add(argumento);
 					return null;
 				case "deny":
-					Aparelho.Negadas.Add(argumento.Contains('.') ? argumento : "android.permission." + argumento);
+					string permissao = argumento.Contains('.') ? argumento : "android.permission." + argumento;
+					Aparelho.Concedidas.Remove(permissao);
+					Aparelho.Negadas.Add(permissao);
 					return null;
 				case "launch":
 					Android.OS.Bundle dados = null;

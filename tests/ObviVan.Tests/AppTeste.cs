@@ -169,6 +169,7 @@ namespace ObviVan.Tests
 			Assert.Equal("android.intent.action.DIAL tel:1133334444", Ultimo);
 			Aparelho.TocarLink("https://app.adm.example/Home/Boleto?copy=12345");
 			Assert.Equal("12345", Aparelho.Clipe.Texto);
+			Assert.False(Carregando);
 			Aparelho.TocarLink("https://app.adm.example/latitude%3f%3d-23.5%3f%3d-46.6%3f%3dRua");
 			Assert.Equal("android.intent.action.VIEW geo:-23.5,-46.6?q=Rua", Ultimo);
 			Aparelho.TocarLink("https://app.adm.example/chamarapp");
