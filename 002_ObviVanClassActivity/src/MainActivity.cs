@@ -241,7 +241,7 @@ namespace ObviVan.ClassActivity
             catch (Exception e)
             {
               
-                Console.WriteLine("ocelot ", e);
+                Console.WriteLine("ocelot " + e);
                 aux.CriarLoad(null, false);
                 aux.ChamarErrorConexao(login);
                 Finish();

@@ -28,6 +28,7 @@ namespace Android.Database
 		bool MoveToFirst();
 		int GetInt(int coluna);
 		string GetString(int coluna);
+		void Close();
 	}
 }
 
@@ -127,6 +128,8 @@ namespace Android.Database.Sqlite
 			public int GetInt(int coluna) => Convert.ToInt32(linhas[posicao][coluna]);
 
 			public string GetString(int coluna) => linhas[posicao][coluna] is DBNull ? null : Convert.ToString(linhas[posicao][coluna]);
+
+			public void Close() => linhas.Clear();
 		}
 	}
 }

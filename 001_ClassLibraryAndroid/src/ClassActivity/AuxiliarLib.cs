@@ -75,8 +75,6 @@ namespace ClassLibraryAndroid.ClassActivity
 			}
 
 			// This is reached after a failed viewer launch or when no viewer is available.
-			Toast.MakeText(context, ConstantesGlobal.DOWNLOAD_INICIADO, ToastLength.Long).Show();
-
 			try
 			{
 				File f = new File(Android.OS.Environment.GetExternalStoragePublicDirectory("Download") + "/Download");
@@ -97,6 +95,7 @@ namespace ClassLibraryAndroid.ClassActivity
 				   .SetNotificationVisibility(DownloadVisibility.VisibleNotifyCompleted); ;
 
 				myDownloadManager.Enqueue(request);
+				Toast.MakeText(context, ConstantesGlobal.DOWNLOAD_INICIADO, ToastLength.Long).Show();
 
 			}
 			catch (System.Exception e)
@@ -116,8 +115,6 @@ namespace ClassLibraryAndroid.ClassActivity
 
 				DownloadManager myDownloadManager = (DownloadManager)context.GetSystemService(Context.DownloadService);
 
-				Toast.MakeText(context, ConstantesGlobal.DOWNLOAD_INICIADO, ToastLength.Long).Show();
-
 				DownloadManager.Request request = new DownloadManager.Request(Android.Net.Uri.Parse(url));
 				request.SetAllowedNetworkTypes(DownloadNetwork.Wifi | DownloadNetwork.Mobile)
 				   .SetAllowedOverRoaming(true).SetTitle(novonomearquivo).SetDescription(ConstantesGlobal.FAZENDO_DOWNLOAD)
@@ -126,6 +123,7 @@ namespace ClassLibraryAndroid.ClassActivity
 				   .SetNotificationVisibility(DownloadVisibility.VisibleNotifyCompleted); ;
 
 				myDownloadManager.Enqueue(request);
+				Toast.MakeText(context, ConstantesGlobal.DOWNLOAD_INICIADO, ToastLength.Long).Show();
 			}
 			catch (System.Exception)
 			{

@@ -142,7 +142,7 @@ namespace ClassLibraryAndroid.ClassActivity
             }
             catch (Exception ex)
             {
-                Console.WriteLine("ocelot ", ex.Message);
+                Console.WriteLine("ocelot " + ex.Message);
 
                 return ConstantesGlobal.CATCH;
             }
@@ -168,6 +168,7 @@ namespace ClassLibraryAndroid.ClassActivity
                     modelReq.NIU = cursor.GetString(1);
                     modelReq.Token = cursor.GetString(2);
                 }
+                cursor.Close();
                 // The connectivity check comes after the NIU check. A device with no stored login
                 // reports SEM_NIU even when offline.
                 if (modelReq.NIU == null || modelReq.NIU == string.Empty)
@@ -274,8 +275,13 @@ namespace ClassLibraryAndroid.ClassActivity
                     {"NIU", cursor.GetString(1)},
                     {"Token", cursor.GetString(2)}
                 };
+                cursor.Close();
                 // Exceptions are not caught here and propagate to the awaiting caller.
                 await servico.DesativaNIU(null, valores);
+            }
+            else
+            {
+                cursor.Close();
             }
         }
         /// <summary>
