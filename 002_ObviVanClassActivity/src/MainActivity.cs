@@ -40,6 +40,7 @@ namespace ObviVan.ClassActivity
         string login = "Login";
         int tentativa = 0;
         int tentativaAutoLogin = 0;
+        int tentativaToken = 0;
         public string pushid;
         string push;
         Bundle pushData;
@@ -252,10 +253,11 @@ namespace ObviVan.ClassActivity
 
         private async void AutoLogar()
         {
-            while (pushid == null && tentativa < 3)
+            while (pushid == null && tentativaToken < 3)
             {
-                tentativa = tentativa + 1;
+                tentativaToken = tentativaToken + 1;
                 await Task.Delay(3000); //aguardar acesso a FirebaseInstanceId.Instance.Token
+                pushid = FirebaseInstanceId.Instance.Token;
             }
 
             var activity = (Activity)mainActivity;

@@ -85,6 +85,7 @@ namespace ObviVan.ClassActivity
                     view.StopLoading();
                     aux.ChamarLogin();
                     contextWebConteudoActivity.Finish();
+                    return true;
                 }
                 if (mostrarProgresso == false)
                 {
@@ -125,6 +126,7 @@ namespace ObviVan.ClassActivity
                     view.StopLoading();
                     aux.ChamarLogin();
                     contextWebConteudoActivity.Finish();
+                    return;
                 }
 
 

@@ -143,12 +143,12 @@ namespace Firebase.Iid
 		}
 	}
 
-	/// <summary>The token is made once a run.</summary>
+	/// <summary>The token is made once a run; the host may hold it back (null), as a phone does until Firebase has made it.</summary>
 	public class FirebaseInstanceId
 	{
 		public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
-		public string Token { get; } = System.Guid.NewGuid().ToString("N");
+		public string Token { get; set; } = System.Guid.NewGuid().ToString("N");
 	}
 }
 

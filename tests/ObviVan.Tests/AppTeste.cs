@@ -68,10 +68,15 @@ namespace ObviVan.Tests
 			Assert.StartsWith("http://app.example/Account/Autentica?template=condopro&id=", url);
 			Assert.Equal(1, Guardados);
 
+			// Firebase makes the token only after the login screen has opened.
+			string token = FirebaseInstanceId.Instance.Token;
+			FirebaseInstanceId.Instance.Token = null;
+			Task.Delay(4000).ContinueWith(t => FirebaseInstanceId.Instance.Token = token);
 			Iniciar();
 			Assert.Equal("WebConteudoActivity", Tela);
 			Assert.StartsWith("http://app.example/Account/Autentica?template=condopro&id=", Aparelho.Web.Url);
 			Assert.NotEqual(url, Aparelho.Web.Url);
+			Assert.Equal(token, Aparelho.Preferencias["push"]);
 		}
 
 		[Fact]
