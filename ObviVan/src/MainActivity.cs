@@ -55,7 +55,7 @@ namespace ObviVan.ClassActivity
             //set layout
             SetContentView(Resource.Layout.MainLayout);
             aux = new Auxiliar(this);
-            auxLib = new AuxiliarLib((Context)this);
+            auxLib = new AuxiliarLib(this);
             mainActivity = this;
             //DrawableClass
             if (versao >= 21)
@@ -64,7 +64,7 @@ namespace ObviVan.ClassActivity
             }
             else
             {
-                drawable = ContextCompat.GetDrawable((Context)this, Resource.Drawable.loading_cerblue);
+                drawable = ContextCompat.GetDrawable(this, Resource.Drawable.loading_cerblue);
             }
 
             //acha a view
@@ -142,7 +142,7 @@ namespace ObviVan.ClassActivity
             List<string> toApplyList = new List<string>();
             foreach (var perm in permissions)
             {
-                if (ContextCompat.CheckSelfPermission(this, perm) != (int)Android.Content.PM.Permission.Granted)
+                if (ContextCompat.CheckSelfPermission(this, perm) != Android.Content.PM.Permission.Granted)
                 {
                     toApplyList.Add(perm);
                 }
@@ -197,8 +197,7 @@ namespace ObviVan.ClassActivity
 
         public async Task Logar()
         {
-            var activity = (Activity)mainActivity;
-            activity.RunOnUiThread(() => {
+            mainActivity.RunOnUiThread(() => {
                 aux.CriarLoad(null, true);
             });
 
@@ -218,7 +217,7 @@ namespace ObviVan.ClassActivity
                 string url = await mainLib.Login(usuario, senha, servicehost, GetString(Resource.String.ATUAL), gravaDatabase, pushid, ConstantesGlobal.APPIDCONDOPRO, ConstantesGlobal.APPIDCONDOPRO);
                 if (url == ConstantesGlobal.SEM_CONEXAO)
                 {
-                    activity.RunOnUiThread(() => {
+                    mainActivity.RunOnUiThread(() => {
                         aux.CriarLoad(null, false);
                     });
                     aux.ChamarErrorConexao(login);
@@ -227,14 +226,14 @@ namespace ObviVan.ClassActivity
                 }
                 else if (url == null)
                 {
-                    activity.RunOnUiThread(() => {
+                    mainActivity.RunOnUiThread(() => {
                         aux.CriarLoad(null, false);
                     });
                     return;
                 }
                 Console.WriteLine("ocelot" + pushid);
                 aux.ChamarWebApp(url);
-                activity.RunOnUiThread(() => {
+                mainActivity.RunOnUiThread(() => {
                     aux.CriarLoad(null, false);
                 });
                 Finish();
@@ -260,8 +259,7 @@ namespace ObviVan.ClassActivity
                 pushid = FirebaseInstanceId.Instance.Token;
             }
 
-            var activity = (Activity)mainActivity;
-            activity.RunOnUiThread(() => {
+            mainActivity.RunOnUiThread(() => {
                 aux.CriarLoad(null, true);
             });
 
@@ -300,7 +298,7 @@ namespace ObviVan.ClassActivity
                 }
 
                 aux.ChamarWebApp(urlLog);
-                activity.RunOnUiThread(() => {
+                mainActivity.RunOnUiThread(() => {
                     aux.CriarLoad(null, false);
                 });
                 Finish();
@@ -335,13 +333,12 @@ namespace ObviVan.ClassActivity
                 return;
             }
 
-            var activity = (Activity)mainActivity;
-            activity.RunOnUiThread(() => {
+            mainActivity.RunOnUiThread(() => {
                 aux.CriarLoad(null, true);
             });
             url = apphost + GetString(Resource.String.ATUAL) + ConstantesGlobal.SOBRE;
             aux.ChamarWebApp(url);
-            activity.RunOnUiThread(() => {
+            mainActivity.RunOnUiThread(() => {
                 aux.CriarLoad(null, false);
             });
             Finish();

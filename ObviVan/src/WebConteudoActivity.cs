@@ -225,11 +225,9 @@ namespace ObviVan.ClassActivity
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
-            Auxiliar aux = new Auxiliar(this);
             AuxiliarLib auxLib = new AuxiliarLib(this);
 
 
-            Android.Content.PM.Permission checkSelfPermission = ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteExternalStorage);
             if (requestCode == 0)
             {
                 if ((grantResults.Length > 0) && (grantResults[0] == Android.Content.PM.Permission.Granted))

@@ -285,8 +285,6 @@ namespace ClassLibraryAndroid.ClassActivity
 			// mapping.
 			string modelo = Build.Brand;
 			string versaoaparelho = Build.Model;
-			string push = pushid;
-			var NIU1 = NIU2;
 
 			string varSO = prefs.GetString("SO", defValue);
 			string varversao = prefs.GetString("versao", defValue);
@@ -299,7 +297,7 @@ namespace ClassLibraryAndroid.ClassActivity
 
 			bool condfalha = prefs.GetBoolean("falha", false);
 
-			if (!(SO == varSO && versao == varversao && fabricante == varfabricante && modelo == varmodelo && versaoaparelho == varversaoaparelho && push == varpush && NIU1 == varNIU) || condfalha)
+			if (!(SO == varSO && versao == varversao && fabricante == varfabricante && modelo == varmodelo && versaoaparelho == varversaoaparelho && pushid == varpush && NIU2 == varNIU) || condfalha)
 			{
 
 				Android.Util.Log.WriteLine(Android.Util.LogPriority.Debug, "pelvidorniu", "foi ocelot");
@@ -310,8 +308,8 @@ namespace ClassLibraryAndroid.ClassActivity
 				editor.PutString("fabricante", fabricante);
 				editor.PutString("modelo", modelo);
 				editor.PutString("versaoaparelho", versaoaparelho);
-				editor.PutString("push", push);
-				editor.PutString("NIU",NIU1);
+				editor.PutString("push", pushid);
+				editor.PutString("NIU",NIU2);
 				editor.PutBoolean("falha", falha);
 				editor.Commit();
 				editor.Apply();
@@ -322,9 +320,9 @@ namespace ClassLibraryAndroid.ClassActivity
 				infocelular1.fabricante = fabricante;
 				infocelular1.modelo = modelo;
 				infocelular1.versaoaparelho = versaoaparelho;
-				infocelular1.Push = push;
+				infocelular1.Push = pushid;
 
-				headercelular.NIU = NIU1;
+				headercelular.NIU = NIU2;
 				
 				var teste = await movService.InformacaoCel(infocelular1.parametros(), headercelular.headers());
 				

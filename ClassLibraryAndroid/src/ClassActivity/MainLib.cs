@@ -219,13 +219,12 @@ namespace ClassLibraryAndroid.ClassActivity
                             url = url.Replace("http://app.example/Account/Autentica/", "");
                             pushUrl = ConstantesGlobal.URL_PUSH;
                         }
-                        var newb = url;
                         var tip = pushData.GetString("Tip");
                         var cont = pushData.GetString("Cont");
                         // For example, base P, remainder "abc", Tip "2" and Cont "7" give
                         // "Pabc&recurso=2&controle=7". Missing Tip or Cont values are concatenated
                         // as empty text.
-                        var newUrl = pushUrl + newb + "&recurso=" + tip + "&controle=" + cont;
+                        var newUrl = pushUrl + url + "&recurso=" + tip + "&controle=" + cont;
                         Console.WriteLine("ocelot " + newUrl);
                         return newUrl;
                     }
@@ -303,7 +302,6 @@ namespace ClassLibraryAndroid.ClassActivity
         /// </summary>
         public async Task<bool> ConfereAvaliacao(string niu)
         {
-            var auxLib = new AuxiliarLib(context);
             try
             {
                 var parametros = new Dictionary<string, object>
@@ -311,9 +309,7 @@ namespace ClassLibraryAndroid.ClassActivity
                     {"niu", niu},
                 };
                 var servico = new Services.AvalicaoService<bool>("https://avaliacaoapp.example/api/avaliacao/confere");
-                var result = await servico.Avaliar(parametros);
-               
-                return result;
+                return await servico.Avaliar(parametros);
             }
             catch (Exception ex)
             {
@@ -333,9 +329,7 @@ namespace ClassLibraryAndroid.ClassActivity
                     {"niu", niu},
                 };
                 var servico = new Services.AvalicaoService<ModelAvaliacao>("https://avaliacaoapp.example/api/avaliacao/obtemStatus");
-                var result = await servico.Avaliar(parametros);
-               
-                return result;
+                return await servico.Avaliar(parametros);
         }
         /// <summary>
         /// This is async void, so callers cannot await completion. Errors are only logged, because
@@ -343,7 +337,6 @@ namespace ClassLibraryAndroid.ClassActivity
         /// </summary>
         public async void AvaliarApp(string niu, string status, DateTime proximaDataExibicao)
         {
-            var auxLib = new AuxiliarLib(context);
             try 
             {
                 var parametros = new Dictionary<string, object>
