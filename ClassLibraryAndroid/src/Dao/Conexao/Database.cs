@@ -73,8 +73,7 @@ namespace ClassLibraryAndroid.Dao.Conexao
 				}
 				else // SE NÃO... CARREGARÁ A INSTANCIA DO BANCO JÁ CRIADO
 				{
-					// A flag of 0 opens the database read-write.
-					sqldb = SQLiteDatabase.OpenDatabase(sqldb_caminho, null, 0);
+					sqldb = SQLiteDatabase.OpenDatabase(sqldb_caminho, null, DatabaseOpenFlags.OpenReadwrite);
 					sqldb_mensagem = "Banco de dados '" + sqldb_nome + "' carregado com sucesso!";
 				}
 				sqldb_dispobanco = true;
