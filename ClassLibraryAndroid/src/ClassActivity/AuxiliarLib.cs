@@ -199,11 +199,11 @@ namespace ClassLibraryAndroid.ClassActivity
 		//Método para chamar o app iCondominio
 		public void ChamarIcondominio()
 		{
-			var componentName = context.PackageManager.GetLaunchIntentForPackage(ConstantesGlobal.ABRIR_APP_ICONDOMINIO);
+			var intentApp = context.PackageManager.GetLaunchIntentForPackage(ConstantesGlobal.ABRIR_APP_ICONDOMINIO);
 
-			if (componentName != null)
+			if (intentApp != null)
 			{
-				context.StartActivity(componentName);
+				context.StartActivity(intentApp);
 				return;
 			}
 			// If the app is not installed, its store page opens instead.
@@ -261,13 +261,13 @@ namespace ClassLibraryAndroid.ClassActivity
 		/// Sends device info only when a value differs from the last one saved or the previous send
 		/// failed. Returns true when the send failed.
 		/// </summary>
-		public async Task<bool> AndroidInfo(string NIU2, string servicehost, string pushid)
+		public async Task<bool> AndroidInfo(string niu, string servicehost, string pushid)
 		{
-			AndroidVersionName work = new AndroidVersionName();
+			AndroidVersionName versaoAndroid = new AndroidVersionName();
 
-			InfoCelularService<RetornoInfoCelular> movService = new InfoCelularService<RetornoInfoCelular>(servicehost);
+			InfoCelularService<RetornoInfoCelular> servico = new InfoCelularService<RetornoInfoCelular>(servicehost);
 
-			ModelInfoCelular infocelular1 = new ModelInfoCelular();
+			ModelInfoCelular infocelular = new ModelInfoCelular();
 			HeaderInfoCelular headercelular = new HeaderInfoCelular();
 			bool falha = false;
 			//variaveis para comparar com sharedinfo
@@ -278,7 +278,7 @@ namespace ClassLibraryAndroid.ClassActivity
 			// "0" marks a value that has not been saved yet, so the first run always sends.
 			string defValue = "0";
 
-			string SO = "Android_" + work.Name();
+			string SO = "Android_" + versaoAndroid.Name();
 			string versao = Build.VERSION.Release;
 			string fabricante = Build.Manufacturer;
 			// modelo holds Brand and versaoaparelho holds Model; the preference keys follow that
@@ -297,7 +297,7 @@ namespace ClassLibraryAndroid.ClassActivity
 
 			bool condfalha = prefs.GetBoolean("falha", false);
 
-			if (!(SO == varSO && versao == varversao && fabricante == varfabricante && modelo == varmodelo && versaoaparelho == varversaoaparelho && pushid == varpush && NIU2 == varNIU) || condfalha)
+			if (!(SO == varSO && versao == varversao && fabricante == varfabricante && modelo == varmodelo && versaoaparelho == varversaoaparelho && pushid == varpush && niu == varNIU) || condfalha)
 			{
 
 				Android.Util.Log.WriteLine(Android.Util.LogPriority.Debug, "pelvidorniu", "foi ocelot");
@@ -309,26 +309,26 @@ namespace ClassLibraryAndroid.ClassActivity
 				editor.PutString("modelo", modelo);
 				editor.PutString("versaoaparelho", versaoaparelho);
 				editor.PutString("push", pushid);
-				editor.PutString("NIU",NIU2);
+				editor.PutString("NIU",niu);
 				editor.PutBoolean("falha", falha);
 				editor.Commit();
 				editor.Apply();
 
 				
-				infocelular1.SistemaOperacional = SO;
-				infocelular1.versao = versao;
-				infocelular1.fabricante = fabricante;
-				infocelular1.modelo = modelo;
-				infocelular1.versaoaparelho = versaoaparelho;
-				infocelular1.Push = pushid;
+				infocelular.SistemaOperacional = SO;
+				infocelular.versao = versao;
+				infocelular.fabricante = fabricante;
+				infocelular.modelo = modelo;
+				infocelular.versaoaparelho = versaoaparelho;
+				infocelular.Push = pushid;
 
-				headercelular.NIU = NIU2;
+				headercelular.NIU = niu;
 				
-				var teste = await movService.InformacaoCel(infocelular1.parametros(), headercelular.headers());
+				var retorno = await servico.InformacaoCel(infocelular.parametros(), headercelular.headers());
 				
 
 				// A null response counts as a failure.
-				if (teste == null)
+				if (retorno == null)
 				{
 					falha = true;
 				}
